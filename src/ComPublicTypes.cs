@@ -54,6 +54,30 @@ namespace DiadocApiExtension.Data
     }
 
     [ComVisible(true)]
+    [Guid("9DD826A1-053A-4FD5-9796-E915ED3E9E98")]
+    public interface ITorg12Item
+    {
+        string Name { get; set; }
+        string Feature { get; set; }
+        string Sort { get; set; }
+        string NomenclatureArticle { get; set; }
+        string Code { get; set; }
+        string UnitCode { get; set; }
+        string UnitName { get; set; }
+        string ParcelType { get; set; }
+        string ParcelCapacity { get; set; }
+        string ParcelsQuantity { get; set; }
+        string GrossQuantity { get; set; }
+        string Quantity { get; set; }
+        string Price { get; set; }
+        string TaxRate { get; set; }
+        string SubtotalWithVatExcluded { get; set; }
+        string Vat { get; set; }
+        string Subtotal { get; set; }
+        string AdditionalInfo { get; set; }
+    }
+
+    [ComVisible(true)]
     [Guid("A7620E45-CF5F-4A75-A922-357076AC1A0F")]
     public interface ICacheResult
     {
@@ -121,6 +145,34 @@ namespace DiadocApiExtension.Data
         }
 
         #endregion Implementation of IReadonlyList
+    }
+    
+    [Guid("71435261-04F3-4AFE-B467-A3AD2C8AB29B")]
+    [ComVisible(true)]
+    [ClassInterface(ClassInterfaceType.None)]
+    [ComDefaultInterface(typeof(IContent))]
+    public class Content : SafeComObject, IContent
+    {
+        private readonly byte[] data;
+
+        public Content(byte[] data)
+        {
+            this.data = data;
+        }
+
+        #region Implementation of IContent
+
+        public int Size
+        {
+            get { return null == data ? 0 : data.Length; }
+        }
+
+        public byte[] Data
+        {
+            get { return data; }
+        }
+
+        #endregion Implementation of IContent
     }
     
     [ComVisible(true)]

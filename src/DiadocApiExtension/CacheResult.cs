@@ -23,5 +23,10 @@ namespace DiadocApiExtension.Data
         public string Error { get; set; }
 
         #endregion Implementation of ICacheResult
+
+        public void SetError(string error)
+        {
+            Error = error;
+        }
     }
 }
