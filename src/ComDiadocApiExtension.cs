@@ -162,7 +162,7 @@ namespace DiadocApiExtension
             {
                 throw new ArgumentException("null == content.Data");
             }
-            return new Torg12SellerTitleInfo(_diadocApi.CalculateDocumentBody(content.Data));
+            return new Torg12SellerTitleInfo(_diadocApi.CalculateDocumentBody(data));
         }
     }
 }
